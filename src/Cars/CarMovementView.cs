@@ -458,14 +458,14 @@ namespace Zaltanix.IdleMarket.Cars
 
         private bool IsPointToRight(Vector3 point)
         {
-            // Direction runs from the slot to the car, so positive x means the car is right of the
-            // slot.
-            Vector3 dir = (transform.position - point).normalized;
+            // Direction runs from the car to the slot, so positive x means the slot is right of the
+            // car.
+            Vector3 dir = (point - transform.position).normalized;
             return dir.x > 0f;
         }
         private bool IsPointToLeft(Vector3 point)
         {
-            Vector3 dir = (transform.position - point).normalized;
+            Vector3 dir = (point - transform.position).normalized;
             return dir.x < 0f;
         }
 
@@ -497,6 +497,7 @@ namespace Zaltanix.IdleMarket.Cars
 
         private void OnParkInVipFinished()
         {
+            _model.TravelPhase = Phase.ParkedInVipSlot;
             OnGoToVipSlotFinishedAction?.Invoke();
         }
 

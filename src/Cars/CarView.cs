@@ -6,7 +6,6 @@ using Zaltanix.IdleMarket.VIP;
 using zaltanix.corebase;
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Zenject;
 using Zaltanix.IdleMarket.Model;
 
@@ -209,8 +208,9 @@ namespace Zaltanix.IdleMarket.Cars
             _car.GoToUndergroundParkingFromQueue(queueSlotIndex, OnCarParkUndergroundFinished);
             model.parkingSlotIndex = -1;
             // The underground slot is picked after the move starts; the move's arrival callback
-            // reads it from the model.
+            // reads it from the model. It is reserved at once, so another car cannot take it.
             model.undergroundParkingSlotIndex = _marketSystem.parkingController.GetRandomAvailableUndergroundParkingSlot();
+            _marketSystem.parkingController.OnCarStartsGoingToUndergroundSlot(model.undergroundParkingSlotIndex);
         }
 
         private void GoToEntryQueue()

@@ -57,10 +57,14 @@ namespace Zaltanix.IdleMarket.PathFinding
         }
 
         /// <summary>
-        /// This scans on every call whatever the invalidated flag says, then clears the flag.
+        /// Scans only when the grid has been invalidated, then clears the flag.
         /// </summary>
         public void Manage()
         {
+            if (!this.pathfindingInvalidated)
+            {
+                return;
+            }
             Debug.Log("Rebuilding...");
             AstarPath.active.Scan();
             this.pathfindingInvalidated = false;

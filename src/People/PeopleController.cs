@@ -88,6 +88,7 @@ namespace Zaltanix.IdleMarket.People
 		{
 			_states = new Dictionary<PeopleModel.eStatus, PeopleStateBase>()
 			{
+				{ PeopleModel.eStatus.PARKING, new PeopleStateParking(_model, _view, _marketSystem) },
 				{ PeopleModel.eStatus.WAITING, new PeopleStateWaiting(_model, _view, _marketSystem) },
 				{ PeopleModel.eStatus.WAY_TO_SHOP_QUEUE, new PeopleStateWayToShop(_model, _view, _marketSystem) },
 				{ PeopleModel.eStatus.WAY_TO_EMPLOYEE, new PeopleStateWayToEmployee(_model, _view, _marketSystem) },
@@ -166,9 +167,9 @@ namespace Zaltanix.IdleMarket.People
 
 		public void MarkHasVisited(int zoneId)
 		{
-			// XOR toggles the bit, so a zone must be marked only once; the counter grows on every
+			// OR sets the bit, so marking a zone twice keeps it visited; the counter grows on every
 			// call.
-			_model.visitedZonesORed ^= zoneId;
+			_model.visitedZonesORed |= zoneId;
 			_model.totalVisitedZones++;
 		}
 
@@ -235,6 +236,11 @@ namespace Zaltanix.IdleMarket.People
 		public void EnterNoneState()
 		{
 			EnterStatus(PeopleModel.eStatus.NONE);
+		}
+
+		public void EnterVIPPath()
+		{
+			EnterStatus(PeopleModel.eStatus.VIP_PATH);
 		}
 
 		public double GetValue()

@@ -18,7 +18,8 @@ namespace Zaltanix.IdleMarket.People
 			WAY_TO_PARKING,
 			EXIT,
 			VIP_PATH,
-			NONE
+			NONE,
+			LEAVING
 		}
 
 		public enum RewardType

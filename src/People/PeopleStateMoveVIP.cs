@@ -58,6 +58,16 @@ namespace Zaltanix.IdleMarket.People
 
 		public override void Tick(float deltaTime)
 		{
+			// fxShow guards the arrival at each point, so the wait starts and the money is paid once.
+			if (!fxShow && _view.TargetReached)
+			{
+				fxShow = true;
+				if (_model.rewardVIPGems <= 0)
+				{
+					_marketSystem.AddMoneyAmount(_totalMoneyPerPoint);
+				}
+				_view.StartCoroutine(WaitAndGoNextPoint());
+			}
 		}
 
 		private IEnumerator WaitAndGoNextPoint()

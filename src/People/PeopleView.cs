@@ -1,11 +1,9 @@
-using Zaltanix.Extensions;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.Pathfinding;
 using DG.Tweening;
 using System;
 using UnityEngine;
-using UnityEngine.AI;
 using Zenject;
 
 namespace Zaltanix.IdleMarket.People
@@ -366,11 +364,12 @@ namespace Zaltanix.IdleMarket.People
                 }
                 else
                 {
-                    vel = this.MovementSpeed;
+                    vel = this._unitWalkController.TargetReached ? 0 : this.MovementSpeed;
+                    _manAnimator.SetFloat("velocity", vel);
                 }
                 
-                // Idle animations play only while vel is 0, which with the branches above requires
-                // MovementSpeed to be 0.
+                // Idle animations play only while vel is 0, that is while the shopper stands at
+                // its target.
                 if (vel == 0)
                 {
                     this._leftTimeToBreakAnim -= deltaTime;

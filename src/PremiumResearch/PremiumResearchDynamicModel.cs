@@ -1,0 +1,7 @@
+namespace Zaltanix.IdleMarket.PremiumResearch
+{
+	public class PremiumResearchDynamicModel
+	{
+		public int level;
+	}
+}

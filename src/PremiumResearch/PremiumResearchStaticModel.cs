@@ -1,0 +1,8 @@
+namespace Zaltanix.IdleMarket.PremiumResearch
+{
+	public class PremiumResearchStaticModel
+	{
+		public float bonus_per_level;
+		public string shop;
+	}
+}
