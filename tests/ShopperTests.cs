@@ -101,6 +101,18 @@ namespace Zaltanix.IdleMarket.Tests
         }
 
         [Fact]
+        public void ANewClientAfterLoadingSavedShoppersTakesAFreeId()
+        {
+            StartScene();
+            Market.GetPeopleList().Add(new PeopleModel { id = 0 });
+            Market.GetPeopleList().Add(new PeopleModel { id = 1 });
+            People.Init();
+
+            Assert.Equal(2, People.CreateNormalClient().GetModel().id);
+            Assert.NotNull(People.GetControllerFor(0));
+        }
+
+        [Fact]
         public void AtThePeopleLimitNoShopperIsMadeAndTheCarLeaves()
         {
             StartScene();

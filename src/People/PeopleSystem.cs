@@ -60,6 +60,8 @@ namespace Zaltanix.IdleMarket.People
                 PeopleController tController = new PeopleController(this._marketSystem, tListPeopleModel[i], this.GenerateNewPeopleView(), this, this.VIPSystem);
                 tController.Initialize();
                 _activePeople.Add(tListPeopleModel[i].id, tController);
+                // New clients take ids after the loaded ones.
+                IdCounter = System.Math.Max(IdCounter, tListPeopleModel[i].id + 1);
             }
         }
 
