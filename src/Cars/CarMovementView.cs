@@ -93,10 +93,10 @@ namespace Zaltanix.IdleMarket.Cars
         /// Clears slot and queue state because pooled views are reused with a fresh model each
         /// time.
         /// </summary>
-        public void Initialize(CarView Owner, CarModel model)
+        public void Initialize(CarView owner, CarModel model)
         {
             _model = model;
-            _model.Owner = Owner;
+            _model.Owner = owner;
             _model.UsedSlot = null;
             _model.QueueSlotIndex = NO_QUEUE_SLOT_INDEX;
 

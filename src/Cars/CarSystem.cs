@@ -171,8 +171,8 @@ namespace Zaltanix.IdleMarket.Cars
             // Falls back to the view's own visual list when the market supplies none.
             if (carVisuals.Cars != null && carVisuals.Cars.Length > 0)
             {
-                int randomVisMet1 = UnityEngine.Random.Range(0, carVisuals.Cars.Length);
-                CarMovementView.VisualSetup visSetup = carVisuals.Cars[randomVisMet1];
+                int visualIndex = UnityEngine.Random.Range(0, carVisuals.Cars.Length);
+                CarMovementView.VisualSetup visSetup = carVisuals.Cars[visualIndex];
                 carView.SetVisuals(visSetup);
             }
             else

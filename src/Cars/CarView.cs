@@ -328,8 +328,8 @@ namespace Zaltanix.IdleMarket.Cars
 
                 case CarMovementView.Phase.Parked:
 
-                    ParkingSlot slotObj2 = _marketSystem.parkingController.GetSlot(parkingSlotIndex);
-                    _car.PlaceParkedInSlot(slotObj2);
+                    ParkingSlot parkedSlot = _marketSystem.parkingController.GetSlot(parkingSlotIndex);
+                    _car.PlaceParkedInSlot(parkedSlot);
                     break;
 
                 case CarMovementView.Phase.ParkingOut:

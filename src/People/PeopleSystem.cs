@@ -65,9 +65,9 @@ namespace Zaltanix.IdleMarket.People
             }
         }
 
-        public PeopleController GetControllerFor(int v)
+        public PeopleController GetControllerFor(int id)
         {
-            if (_activePeople.ContainsKey(v)) return _activePeople[v];
+            if (_activePeople.ContainsKey(id)) return _activePeople[id];
 
             return null;
         }

@@ -202,7 +202,7 @@ namespace Zaltanix.IdleMarket.People
 
         }
 
-        public void GoToMarketSidewalk(Action _callback)
+        public void GoToMarketSidewalk(Action onFinished)
         {
             Vector3[] tPath;
             if (_model.IsCarParkedUnderground)
@@ -229,7 +229,7 @@ namespace Zaltanix.IdleMarket.People
             seq.AppendCallback(() =>
             {
                 goingToParking = false;
-                _callback?.Invoke();
+                onFinished?.Invoke();
             });
             seq.Play();
         }
