@@ -7,7 +7,6 @@ using zaltanix.corebase;
 using System;
 using UnityEngine;
 using Zenject;
-using Zaltanix.IdleMarket.Model;
 
 namespace Zaltanix.IdleMarket.Cars
 {
@@ -61,7 +60,6 @@ namespace Zaltanix.IdleMarket.Cars
             _car.gameObject.SetActive(false);
             // Resets a pooled view to the spawn point while hidden, before SpawnCar shows it.
             _car.transform.position = _marketSystem.parkingController.CarSpawnPoint;
-            var configuration = (StaticModel as MarketGameStaticModel).GetConfiguration();
 
             _car.transform.GetChild(0).name = "Car_" + model.id;
 
