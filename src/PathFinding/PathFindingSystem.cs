@@ -34,7 +34,7 @@ namespace Zaltanix.IdleMarket.PathFinding
         {
             // The update object is made once and reused; it resets tags to 0 within a 100-unit
             // cube at the origin.
-            if (guo == null) guo = new GraphUpdateObject(new Bounds(new Vector3(0f, 0f, 0f), new Vector3(100, 100, 100)));
+            if (guo == null) guo = new GraphUpdateObject(new Bounds(Vector3.zero, new Vector3(100, 100, 100)));
             guo.setTag = 0;
             guo.modifyTag = true;
             // A full scan runs at once, and the OnPostScan handler registered in Init bumps
